@@ -1,0 +1,9 @@
+namespace LTBSDK.TW.Params
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    internal class Empty
+    {
+    }
+}
