@@ -85,7 +85,7 @@ namespace LTBSDK.TW
             stream.Seek(0L, SeekOrigin.Begin);
 
 
-            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(this.url);
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(this.urlDownload);
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentLength = stream.Length;
