@@ -33,16 +33,10 @@ namespace LTBSDK.TW.Server
         }
 
         [DataContract]
-        private class Account
+        private class Account : Params.Login
         {
             [DataMember]
             public uint uid;
-            [DataMember]
-            public string username;
-            [DataMember]
-            public string password;
-            [DataMember]
-            public string tenancy;
             [DataMember]
             public string tid;
         }
