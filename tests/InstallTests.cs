@@ -42,10 +42,7 @@ namespace Install.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
             Directory.CreateDirectory(Path.Combine(Root, "config", "Microsoft", "AddIns"));
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = LTBSDK.TW.Tests.TWServerFixture.FreePort();
             server = Process.Start(new ProcessStartInfo("python3", string.Format("-m http.server {0} --bind 127.0.0.1 --directory \"{1}\"", port, served)) { UseShellExecute = false });
             for (int i = 0; i < 100 && !Accepts(port); i++)
                 Thread.Sleep(100);

@@ -17,14 +17,20 @@ namespace LTBSDK.TW.Tests
 
         public TWServerFixture()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
 
             Host = "http://localhost:" + port;
             server = new TWServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json"));
             server.Start();
+        }
+
+        public static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public void Dispose()
