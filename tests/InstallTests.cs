@@ -3,12 +3,14 @@ namespace Install.Tests
     using Garveno.Linguistics.LTB.Launcher;
     using Install.Wizard;
     using System;
+    using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
-    using System.Net;
+    using System.Linq;
     using System.Net.Sockets;
     using System.Text;
     using System.Threading;
+    using System.Windows.Forms;
     using Xunit;
 
     /// <summary>
@@ -47,8 +49,6 @@ namespace Install.Tests
             for (int i = 0; i < 100 && !Accepts(port); i++)
                 Thread.Sleep(100);
 
-            // Each DoInstall leaves its first response open, as the program's single run does: allow more than the default two connections
-            ServicePointManager.DefaultConnectionLimit = 8;
             LauncherConfiguration.Instance.SetValue("InstallUrl", string.Format("http://127.0.0.1:{0}/install/", port));
             LauncherConfiguration.Instance.SetValue("BuildUpdateUrl", string.Format("http://127.0.0.1:{0}/build/", port));
         }
@@ -117,6 +117,53 @@ namespace Install.Tests
             string installed = Install("developer", true);
 
             Assert.True(File.Exists(Path.Combine(installed, "Tools", "DevTools.dll")));
+        }
+
+        [Fact]
+        public void UpdatesServerErrorsAreReportedNotThrown()
+        {
+            // install/ holds none of the listed files: each download is answered 404
+            string buildUpdateUrl = LauncherConfiguration.Instance.GetValue("BuildUpdateUrl");
+            LauncherConfiguration.Instance.SetValue("BuildUpdateUrl", LauncherConfiguration.Instance.GetValue("InstallUrl"));
+            List<Form> shown = new List<Form>();
+            bool installing = true;
+            Thread closer = new Thread(() =>
+            {
+                while (Volatile.Read(ref installing))
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Except(shown).ToList())
+                    {
+                        shown.Add(box);
+                        box.Invoke(new Action(box.Close));
+                    }
+                    Thread.Sleep(50);
+                }
+            });
+            closer.Start();
+            try
+            {
+                string installed = Install("lacking", false);
+                Assert.True(File.Exists(Path.Combine(installed, "Launcher.exe")));
+            }
+            finally
+            {
+                Volatile.Write(ref installing, false);
+                closer.Join();
+                LauncherConfiguration.Instance.SetValue("BuildUpdateUrl", buildUpdateUrl);
+            }
+            Assert.Contains("Error while contacting updates server", shown.Select(box => box.Text));
+
+            string installUrl = LauncherConfiguration.Instance.GetValue("InstallUrl");
+            LauncherConfiguration.Instance.SetValue("InstallUrl", string.Format("http://127.0.0.1:{0}/install/", LTBSDK.TW.Tests.TWServerFixture.FreePort()));
+            try
+            {
+                Assert.StartsWith("Setup Wizard could not reach the updates server.",
+                    new _05_Install().DoInstall(Path.Combine(fixture.Root, "unreached") + "/", false));
+            }
+            finally
+            {
+                LauncherConfiguration.Instance.SetValue("InstallUrl", installUrl);
+            }
         }
     }
 }

@@ -46,6 +46,7 @@ namespace Install.Wizard
             // Store developer mode on the registry
             RegistryKey isDevRegKey = Registry.CurrentUser.CreateSubKey(@"Software\Garveno Technologies, Inc.\LTB\Options");
             isDevRegKey.SetValue("reg", isDev);
+            isDevRegKey.Close();
 
             // Avoid potential garbage to trigger double slash
             _installpath = string.Format("{0}", installPath);
@@ -90,13 +91,24 @@ namespace Install.Wizard
             request.Timeout = 90000; 
     
             HttpWebResponse httpResponse;
-            httpResponse = (HttpWebResponse)request.GetResponse();
+            try
+            {
+                httpResponse = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e)
+            {
+                if (e.Response != null)
+                    e.Response.Close();
+                return string.Format("Setup Wizard could not reach the updates server. Please check you Internet connection and security policies." +
+                    "\n\n{0}", e.Message);
+            }
             if (httpResponse.StatusCode != HttpStatusCode.OK)
             {
                 httpResponse.Close();
                 return string.Format("Setup Wizard could not reach the updates server. Please check you Internet connection and security policies." +
                     "\n\n{0}", httpResponse.StatusDescription);
             }
+            httpResponse.Close();
 
             // Update progress bar
             progressBar1.PerformStep();
@@ -178,20 +190,31 @@ namespace Install.Wizard
             WebRequest filereq = WebRequest.Create(LauncherConfiguration.Instance.GetValue("InstallUrl") + "Launcher.exe");
             filereq.Credentials = CredentialCache.DefaultCredentials;
 
-            HttpWebResponse filehttprsp = (HttpWebResponse)filereq.GetResponse();
+            HttpWebResponse filehttprsp;
+            try
+            {
+                filehttprsp = (HttpWebResponse)filereq.GetResponse();
+            }
+            catch (WebException e)
+            {
+                if (e.Response != null)
+                    e.Response.Close();
+                return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies.\n\n{0}", e.Message);
+            }
             if (filehttprsp.StatusCode != HttpStatusCode.OK)
             {
                 MessageBox.Show(filehttprsp.StatusDescription, "Error while contacting updates server",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 filehttprsp.Close();                
-                return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies.\n\n{0}", httpResponse.StatusDescription);
+                return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies.\n\n{0}", filehttprsp.StatusDescription);
             }
             else
             {
-                BinaryWriter fwriter = new BinaryWriter(new FileStream(_installpath + "Launcher.exe", FileMode.Create));
-                fwriter.Write(ReadFully(filehttprsp.GetResponseStream()));
-                fwriter.Flush();
-                fwriter.Close();
+                using (BinaryWriter fwriter = new BinaryWriter(new FileStream(_installpath + "Launcher.exe", FileMode.Create)))
+                {
+                    fwriter.Write(ReadFully(filehttprsp.GetResponseStream()));
+                    fwriter.Flush();
+                }
                 filehttprsp.Close();
             }
           
@@ -308,8 +331,20 @@ namespace Install.Wizard
             WebRequest request = WebRequest.Create(LauncherConfiguration.Instance.GetValue("InstallUrl") + manifest);
             request.Credentials = CredentialCache.DefaultCredentials;
 
-            HttpWebResponse httpResponse = (HttpWebResponse)request.GetResponse();
             request.Timeout = 90000; 
+
+            HttpWebResponse httpResponse;
+            try
+            {
+                httpResponse = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e)
+            {
+                if (e.Response != null)
+                    e.Response.Close();
+                return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies." +
+                    "\n\n{0}", e.Message);
+            }
             
             if (httpResponse.StatusCode != HttpStatusCode.OK)
             {
@@ -321,10 +356,12 @@ namespace Install.Wizard
             Stream responseStream = httpResponse.GetResponseStream();
             StringBuilder sb = new StringBuilder();
             byte[] buf = new byte[8192];
+            Decoder decoder = Encoding.UTF8.GetDecoder();
+            char[] chars = new char[Encoding.UTF8.GetMaxCharCount(buf.Length)];
             int count;
             while ((count = responseStream.Read(buf, 0, buf.Length)) != 0)
             {
-                sb.Append(Encoding.UTF8.GetString(buf, 0, count));
+                sb.Append(chars, 0, decoder.GetChars(buf, 0, count, chars, 0));
             }
 
             _manifest = new XmlDocument();
@@ -384,7 +421,19 @@ namespace Install.Wizard
             WebRequest request = WebRequest.Create(LauncherConfiguration.Instance.GetValue("BuildUpdateUrl") + _path);
             request.Credentials = CredentialCache.DefaultCredentials;
 
-            HttpWebResponse httpResponse = (HttpWebResponse)request.GetResponse();
+            HttpWebResponse httpResponse;
+            try
+            {
+                httpResponse = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e)
+            {
+                if (e.Response != null)
+                    e.Response.Close();
+                MessageBox.Show(e.Message, "Error while contacting updates server",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             if (httpResponse.StatusCode != HttpStatusCode.OK)
             {
                 MessageBox.Show(httpResponse.StatusDescription, "Error while contacting updates server",
@@ -414,11 +463,12 @@ namespace Install.Wizard
                     File.Delete(tempFile);
                 }
 
-                BinaryWriter writer = new BinaryWriter(new FileStream(tempFile, FileMode.Create));
-                writer.Write(ReadFully(httpResponse.GetResponseStream()));
+                using (BinaryWriter writer = new BinaryWriter(new FileStream(tempFile, FileMode.Create)))
+                {
+                    writer.Write(ReadFully(httpResponse.GetResponseStream()));
 
-                writer.Flush();
-                writer.Close();
+                    writer.Flush();
+                }
 
                 File.SetLastWriteTime(tempFile, lastModified);
             }
