@@ -89,13 +89,12 @@ namespace LTBSDK.TW
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentLength = stream.Length;
-            httpWebRequest.GetRequestStream().Write(stream.GetBuffer(), 0, (int)stream.Length);
+            using (Stream requestStream = httpWebRequest.GetRequestStream())
+                requestStream.Write(stream.GetBuffer(), 0, (int)stream.Length);
 
-            HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse();
-            FileStream fileStream = File.Create(fileLocal);
-            response.GetResponseStream().CopyTo((Stream)fileStream);
-            fileStream.Close();
-            response.Close();
+            using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
+            using (FileStream fileStream = File.Create(fileLocal))
+                response.GetResponseStream().CopyTo((Stream)fileStream);
         }
 
         public BaseResult<SendFile> SendFile(string fileName)
@@ -129,12 +128,15 @@ namespace LTBSDK.TW
 
             ServicePointManager.FindServicePoint(new Uri(this.url)).Expect100Continue = false;
 
-            httpWebRequest.GetRequestStream().Write(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
+            using (Stream requestStream = httpWebRequest.GetRequestStream())
+                requestStream.Write(memoryStream.GetBuffer(), 0, (int)memoryStream.Length);
 
-            HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse();
-            jsonSerializer = new DataContractJsonSerializer(typeof(BaseResult<TResult>));
-            BaseResult<TResult> baseResult = (BaseResult<TResult>)jsonSerializer.ReadObject(response.GetResponseStream());
-            response.Close();
+            BaseResult<TResult> baseResult;
+            using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
+            {
+                jsonSerializer = new DataContractJsonSerializer(typeof(BaseResult<TResult>));
+                baseResult = (BaseResult<TResult>)jsonSerializer.ReadObject(response.GetResponseStream());
+            }
 
             return baseResult;
         }
