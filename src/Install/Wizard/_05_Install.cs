@@ -90,18 +90,12 @@ namespace Install.Wizard
             request.Credentials = CredentialCache.DefaultCredentials;
             request.Timeout = 90000; 
     
+            string error;
             HttpWebResponse httpResponse;
-            try
-            {
-                httpResponse = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e)
-            {
-                if (e.Response != null)
-                    e.Response.Close();
+            httpResponse = GetResponse(request, out error);
+            if (httpResponse == null)
                 return string.Format("Setup Wizard could not reach the updates server. Please check you Internet connection and security policies." +
-                    "\n\n{0}", e.Message);
-            }
+                    "\n\n{0}", error);
             if (httpResponse.StatusCode != HttpStatusCode.OK)
             {
                 httpResponse.Close();
@@ -190,17 +184,9 @@ namespace Install.Wizard
             WebRequest filereq = WebRequest.Create(LauncherConfiguration.Instance.GetValue("InstallUrl") + "Launcher.exe");
             filereq.Credentials = CredentialCache.DefaultCredentials;
 
-            HttpWebResponse filehttprsp;
-            try
-            {
-                filehttprsp = (HttpWebResponse)filereq.GetResponse();
-            }
-            catch (WebException e)
-            {
-                if (e.Response != null)
-                    e.Response.Close();
-                return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies.\n\n{0}", e.Message);
-            }
+            HttpWebResponse filehttprsp = GetResponse(filereq, out error);
+            if (filehttprsp == null)
+                return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies.\n\n{0}", error);
             if (filehttprsp.StatusCode != HttpStatusCode.OK)
             {
                 MessageBox.Show(filehttprsp.StatusDescription, "Error while contacting updates server",
@@ -333,18 +319,11 @@ namespace Install.Wizard
 
             request.Timeout = 90000; 
 
-            HttpWebResponse httpResponse;
-            try
-            {
-                httpResponse = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e)
-            {
-                if (e.Response != null)
-                    e.Response.Close();
+            string error;
+            HttpWebResponse httpResponse = GetResponse(request, out error);
+            if (httpResponse == null)
                 return string.Format("Error while retrieving file information from updates server. Please check you Internet connection and security policies." +
-                    "\n\n{0}", e.Message);
-            }
+                    "\n\n{0}", error);
             
             if (httpResponse.StatusCode != HttpStatusCode.OK)
             {
@@ -421,16 +400,11 @@ namespace Install.Wizard
             WebRequest request = WebRequest.Create(LauncherConfiguration.Instance.GetValue("BuildUpdateUrl") + _path);
             request.Credentials = CredentialCache.DefaultCredentials;
 
-            HttpWebResponse httpResponse;
-            try
+            string error;
+            HttpWebResponse httpResponse = GetResponse(request, out error);
+            if (httpResponse == null)
             {
-                httpResponse = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException e)
-            {
-                if (e.Response != null)
-                    e.Response.Close();
-                MessageBox.Show(e.Message, "Error while contacting updates server",
+                MessageBox.Show(error, "Error while contacting updates server",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -479,6 +453,28 @@ namespace Install.Wizard
             }
 
             httpResponse.Close();
+        }
+
+        /// <summary>
+        /// Sends a request to the updates server
+        /// </summary>
+        /// <param name="request">Request to send</param>
+        /// <param name="error">Why no response came, when it is null</param>
+        /// <returns>The response, or null when the server could not be reached or answered with an error</returns>
+        private static HttpWebResponse GetResponse(WebRequest request, out string error)
+        {
+            error = null;
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e)
+            {
+                if (e.Response != null)
+                    e.Response.Close();
+                error = e.Message;
+                return null;
+            }
         }
 
         /// <summary>
