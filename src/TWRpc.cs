@@ -19,7 +19,7 @@ namespace LTBSDK.TW
         public TWRpc(string host)
         {
             this.host = host;
-            ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)Delegate.Combine(ServicePointManager.ServerCertificateValidationCallback, new RemoteCertificateValidationCallback(TWRpc.customXertificateValidation));
+            ServicePointManager.ServerCertificateValidationCallback += TWRpc.customCertificateValidation;
         }
 
         /// <summary>
@@ -80,8 +80,8 @@ namespace LTBSDK.TW
             rpccall.method = "getfile";
 
             MemoryStream stream = new MemoryStream();
-            DataContractJsonSerializer serializer = new DataContractJsonSerializer((Type)rpccall.GetType());
-            serializer.WriteObject(stream, (object)rpccall);
+            DataContractJsonSerializer serializer = new DataContractJsonSerializer(rpccall.GetType());
+            serializer.WriteObject(stream, rpccall);
             stream.Seek(0L, SeekOrigin.Begin);
 
 
@@ -94,7 +94,7 @@ namespace LTBSDK.TW
 
             using (HttpWebResponse response = (HttpWebResponse)httpWebRequest.GetResponse())
             using (FileStream fileStream = File.Create(fileLocal))
-                response.GetResponseStream().CopyTo((Stream)fileStream);
+                response.GetResponseStream().CopyTo(fileStream);
         }
 
         public BaseResult<SendFile> SendFile(string fileName)
@@ -102,7 +102,7 @@ namespace LTBSDK.TW
             WebClient webClient = new WebClient();
             MemoryStream stream = new MemoryStream(webClient.UploadFile(urlUpload, fileName));
             DataContractJsonSerializer jsonSerializer = new DataContractJsonSerializer(typeof(BaseResult<SendFile>));
-            return (BaseResult<Results.SendFile>)jsonSerializer.ReadObject((Stream)stream);
+            return (BaseResult<Results.SendFile>)jsonSerializer.ReadObject(stream);
         }
 
         public BaseResult<Results.TaskList> TaskList(Params.TaskList parameters)
@@ -141,7 +141,7 @@ namespace LTBSDK.TW
             return baseResult;
         }
 
-        private static bool customXertificateValidation(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors error)
+        private static bool customCertificateValidation(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors error)
         {
             if (error == SslPolicyErrors.None)
                 return true;
